@@ -152,7 +152,7 @@ public class GameLogic : MonoBehaviour
     IEnumerator power()
     {
         yield return new WaitForSeconds(0.5f);
-        Slider bar = parkingImg.GetComponent<Slider>(); bar.value = parkingImg.GetComponent<Slider>().value += 0.2f;
+        parkingImg.GetComponent<Slider>().value += 0.2f;
         // Each run starts the next one, so the chain only ends through StopAllCoroutines.
         StartCoroutine(power());
     }
@@ -204,7 +204,7 @@ public class GameLogic : MonoBehaviour
             StopAllCoroutines();
             // Takes 1 off a full bar (1 − 1 = 0) so the next stop starts from empty. GetComponent
             // still finds the Slider while parkingImg is inactive.
-            Slider bar = parkingImg.GetComponent<Slider>(); ; bar.value = parkingImg.GetComponent<Slider>().value -= 1;
+            parkingImg.GetComponent<Slider>().value -= 1;
             GameManager.Instance.TaskComplete();
             }
 
@@ -232,7 +232,7 @@ public class GameLogic : MonoBehaviour
             }
             DoorA.SetActive(false); DoorB.SetActive(true);
             StopAllCoroutines();
-            Slider bar = parkingImg.GetComponent<Slider>(); ; bar.value = parkingImg.GetComponent<Slider>().value -= 1;
+            parkingImg.GetComponent<Slider>().value -= 1;
             GameManager.Instance.TaskComplete();
         }
 
@@ -259,7 +259,7 @@ public class GameLogic : MonoBehaviour
             }
             DoorA.SetActive(false); DoorB.SetActive(true);
             StopAllCoroutines();
-            Slider bar = parkingImg.GetComponent<Slider>(); ; bar.value = parkingImg.GetComponent<Slider>().value -= 1;
+            parkingImg.GetComponent<Slider>().value -= 1;
             GameManager.Instance.TaskComplete();
         }
 
@@ -289,7 +289,7 @@ public class GameLogic : MonoBehaviour
             }
             DoorA.SetActive(false); DoorB.SetActive(true);
             StopAllCoroutines();
-            Slider bar = parkingImg.GetComponent<Slider>(); ; bar.value = parkingImg.GetComponent<Slider>().value -= 1;
+            parkingImg.GetComponent<Slider>().value -= 1;
             GameManager.Instance.TaskComplete();
         }
 
@@ -317,7 +317,7 @@ public class GameLogic : MonoBehaviour
             }
             DoorA.SetActive(false); DoorB.SetActive(true);
             StopAllCoroutines();
-            Slider bar = parkingImg.GetComponent<Slider>(); ; bar.value = parkingImg.GetComponent<Slider>().value -= 1;
+            parkingImg.GetComponent<Slider>().value -= 1;
             GameManager.Instance.TaskComplete();
         }
 
@@ -346,7 +346,7 @@ public class GameLogic : MonoBehaviour
             }
             DoorA.SetActive(false); DoorB.SetActive(true);
             StopAllCoroutines();
-            Slider bar = parkingImg.GetComponent<Slider>(); ; bar.value = parkingImg.GetComponent<Slider>().value -= 1;
+            parkingImg.GetComponent<Slider>().value -= 1;
             GameManager.Instance.TaskComplete();
         }
     }
@@ -378,7 +378,7 @@ public class GameLogic : MonoBehaviour
             DoorA.SetActive(false); DoorB.SetActive(true);
             dropPersons.SetActive(true);
             StopAllCoroutines();
-            Slider bar = parkingImg.GetComponent<Slider>(); ; bar.value = parkingImg.GetComponent<Slider>().value -= 1;
+            parkingImg.GetComponent<Slider>().value -= 1;
             GameManager.Instance.TaskComplete();
 
         }
@@ -401,7 +401,7 @@ public class GameLogic : MonoBehaviour
             // This one passenger group serves levels 2, 3 and 6.
             dropPerons226.SetActive(true);
             StopAllCoroutines();
-            Slider bar = parkingImg.GetComponent<Slider>(); ; bar.value = parkingImg.GetComponent<Slider>().value -= 1;
+            parkingImg.GetComponent<Slider>().value -= 1;
             GameManager.Instance.TaskComplete();
         }
 
@@ -423,7 +423,7 @@ public class GameLogic : MonoBehaviour
             DoorA.SetActive(false); DoorB.SetActive(true);
             dropPersons4.SetActive(true);
             StopAllCoroutines();
-            Slider bar = parkingImg.GetComponent<Slider>(); ; bar.value = parkingImg.GetComponent<Slider>().value -= 1;
+            parkingImg.GetComponent<Slider>().value -= 1;
             GameManager.Instance.TaskComplete();
 
         }
@@ -444,7 +444,7 @@ public class GameLogic : MonoBehaviour
             DoorA.SetActive(false); DoorB.SetActive(true);
             dropPersons5.SetActive(true);
             StopAllCoroutines();
-            Slider bar = parkingImg.GetComponent<Slider>(); ; bar.value = parkingImg.GetComponent<Slider>().value -= 1;
+            parkingImg.GetComponent<Slider>().value -= 1;
             GameManager.Instance.TaskComplete();
 
         }
