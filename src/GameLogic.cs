@@ -186,15 +186,11 @@ public class GameLogic : MonoBehaviour
             yield return new WaitForSeconds(3.5f);
             dooropenSound.GetComponent<AudioSource>().Play();
 
-            // This loop body runs exactly once.
-            for (int i = 0; i < 1; i++)
-            {
-                GameManager.Instance.ishitstarted = true;
-                // Each level uses its own range of soldiers: level 1 uses 0–1, level 2 uses 2–5,
-                // level 3 uses 6–8, level 4 uses 10–14, level 5 uses 15–18 and level 6 uses 19–22.
-                soldiers[0].GetComponent<LookAt>().enabled = true;
-                soldiers[1].GetComponent<LookAt>().enabled = true;
-            }
+            GameManager.Instance.ishitstarted = true;
+            // Each level uses its own range of soldiers: level 1 uses 0–1, level 2 uses 2–5,
+            // level 3 uses 6–8, level 4 uses 10–14, level 5 uses 15–18 and level 6 uses 19–22.
+            soldiers[0].GetComponent<LookAt>().enabled = true;
+            soldiers[1].GetComponent<LookAt>().enabled = true;
             DoorA.SetActive(false); DoorB.SetActive(true);
 
 
@@ -222,14 +218,11 @@ public class GameLogic : MonoBehaviour
             transform.rotation = Quaternion.Euler(new Vector3(0, 133.302f, 0));
             yield return new WaitForSeconds(3.5f);
             dooropenSound.GetComponent<AudioSource>().Play();
-            for (int i = 0; i < 1; i++)
-            {
-                GameManager.Instance.ishitstarted = true;
-                soldiers[2].GetComponent<LookAt>().enabled = true;
-                soldiers[3].GetComponent<LookAt>().enabled = true;
-                soldiers[4].GetComponent<LookAt>().enabled = true;
-                soldiers[5].GetComponent<LookAt>().enabled = true;
-            }
+            GameManager.Instance.ishitstarted = true;
+            soldiers[2].GetComponent<LookAt>().enabled = true;
+            soldiers[3].GetComponent<LookAt>().enabled = true;
+            soldiers[4].GetComponent<LookAt>().enabled = true;
+            soldiers[5].GetComponent<LookAt>().enabled = true;
             DoorA.SetActive(false); DoorB.SetActive(true);
             StopAllCoroutines();
             parkingImg.GetComponent<Slider>().value -= 1;
@@ -250,13 +243,10 @@ public class GameLogic : MonoBehaviour
             transform.rotation = Quaternion.Euler(new Vector3(0, 56.02f, 0));
             yield return new WaitForSeconds(3.5f);
             dooropenSound.GetComponent<AudioSource>().Play();
-            for (int i = 0; i < 1; i++)
-            {
-                GameManager.Instance.ishitstarted = true;
-                soldiers[6].GetComponent<LookAt>().enabled = true;
-                soldiers[7].GetComponent<LookAt>().enabled = true;
-                soldiers[8].GetComponent<LookAt>().enabled = true;
-            }
+            GameManager.Instance.ishitstarted = true;
+            soldiers[6].GetComponent<LookAt>().enabled = true;
+            soldiers[7].GetComponent<LookAt>().enabled = true;
+            soldiers[8].GetComponent<LookAt>().enabled = true;
             DoorA.SetActive(false); DoorB.SetActive(true);
             StopAllCoroutines();
             parkingImg.GetComponent<Slider>().value -= 1;
@@ -278,15 +268,12 @@ public class GameLogic : MonoBehaviour
             transform.position = new Vector3(141.25f,1.39f, -58.99f);
             transform.rotation = Quaternion.Euler(new Vector3(0, -106.694f, 0));
             yield return new WaitForSeconds(3.5f);
-            for (int i = 0; i < 1; i++)
-            {
-                GameManager.Instance.ishitstarted = true;
-                soldiers[10].GetComponent<LookAt>().enabled = true;
-                soldiers[11].GetComponent<LookAt>().enabled = true;
-                soldiers[12].GetComponent<LookAt>().enabled = true;
-                soldiers[13].GetComponent<LookAt>().enabled = true;
-                soldiers[14].GetComponent<LookAt>().enabled = true;
-            }
+            GameManager.Instance.ishitstarted = true;
+            soldiers[10].GetComponent<LookAt>().enabled = true;
+            soldiers[11].GetComponent<LookAt>().enabled = true;
+            soldiers[12].GetComponent<LookAt>().enabled = true;
+            soldiers[13].GetComponent<LookAt>().enabled = true;
+            soldiers[14].GetComponent<LookAt>().enabled = true;
             DoorA.SetActive(false); DoorB.SetActive(true);
             StopAllCoroutines();
             parkingImg.GetComponent<Slider>().value -= 1;
@@ -307,14 +294,11 @@ public class GameLogic : MonoBehaviour
             transform.position = new Vector3(146.45f, -24.02f, -50.83f);
             transform.rotation = Quaternion.Euler(new Vector3(0, -227.251f, 0));
             yield return new WaitForSeconds(3.5f);
-            for (int i = 0; i < 1; i++)
-            {
-                GameManager.Instance.ishitstarted = true;
-                soldiers[15].GetComponent<LookAt>().enabled = true;
-                soldiers[16].GetComponent<LookAt>().enabled = true;
-                soldiers[17].GetComponent<LookAt>().enabled = true;
-                soldiers[18].GetComponent<LookAt>().enabled = true;
-            }
+            GameManager.Instance.ishitstarted = true;
+            soldiers[15].GetComponent<LookAt>().enabled = true;
+            soldiers[16].GetComponent<LookAt>().enabled = true;
+            soldiers[17].GetComponent<LookAt>().enabled = true;
+            soldiers[18].GetComponent<LookAt>().enabled = true;
             DoorA.SetActive(false); DoorB.SetActive(true);
             StopAllCoroutines();
             parkingImg.GetComponent<Slider>().value -= 1;
@@ -335,15 +319,12 @@ public class GameLogic : MonoBehaviour
             transform.position = new Vector3(-509.12f, -24.571f, 343.46f);
             transform.rotation = Quaternion.Euler(new Vector3(0, 133.302f, 0));
             yield return new WaitForSeconds(3.5f);
-            for (int i = 0; i < 1; i++)
-            {
-                GameManager.Instance.ishitstarted = true;
-                // Level 6 needs the soldiers array to hold at least 23 entries.
-                soldiers[19].GetComponent<LookAt>().enabled = true;
-                soldiers[20].GetComponent<LookAt>().enabled = true;
-                soldiers[21].GetComponent<LookAt>().enabled = true;
-                soldiers[22].GetComponent<LookAt>().enabled = true;
-            }
+            GameManager.Instance.ishitstarted = true;
+            // Level 6 needs the soldiers array to hold at least 23 entries.
+            soldiers[19].GetComponent<LookAt>().enabled = true;
+            soldiers[20].GetComponent<LookAt>().enabled = true;
+            soldiers[21].GetComponent<LookAt>().enabled = true;
+            soldiers[22].GetComponent<LookAt>().enabled = true;
             DoorA.SetActive(false); DoorB.SetActive(true);
             StopAllCoroutines();
             parkingImg.GetComponent<Slider>().value -= 1;
