@@ -100,10 +100,9 @@ public class GameLogic : MonoBehaviour
                     once = false;
                     isrunOnce = true;
                     parkingImg.SetActive(true);
-                    Rigidbody rb = GetComponent<Rigidbody>();
                     // Kinematic plus a disabled controller keeps the car in place while the
                     // cutscene teleports it.
-                    rb.isKinematic = true;
+                    GetComponent<Rigidbody>().isKinematic = true;
                     GetComponent<RCC_CarControllerV3>().enabled = false;
                     GameObject.Find("sparkles").transform.localPosition = gameObject.transform.position;
                     GameObject.Find("sparkles").GetComponent<ParticleSystem>().Play();
@@ -128,8 +127,7 @@ public class GameLogic : MonoBehaviour
                     once = false;
                     isdropOnce = true;
                     parkingImg.SetActive(true);
-                    Rigidbody rb = GetComponent<Rigidbody>();
-                    rb.isKinematic = true;
+                    GetComponent<Rigidbody>().isKinematic = true;
                     GetComponent<RCC_CarControllerV3>().enabled = false;
                     GameObject.Find("sparkles").transform.localPosition = gameObject.transform.position;
                     GameObject.Find("sparkles").GetComponent<ParticleSystem>().Play();
