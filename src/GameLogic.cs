@@ -32,7 +32,7 @@ public class GameLogic : MonoBehaviour
     /// These flags are never cleared here, so each instance pays out for one pickup and one drop at
     /// most.
     /// </summary>
-    bool isrunOnce;
+    bool isPickOnce;
     bool isdropOnce;
     public GameObject coinAnim;
     public int incCoin;
@@ -93,12 +93,12 @@ public class GameLogic : MonoBehaviour
             // drop zones.
             if (GetComponent<Rigidbody>().velocity.magnitude < 1.7f)
             {
-                if (!isrunOnce)
+                if (!isPickOnce)
                 {
                     coins();                   
                     // Clearing once makes the next Update start the progress bar.
                     once = false;
-                    isrunOnce = true;
+                    isPickOnce = true;
                     parkingImg.SetActive(true);
                     // Kinematic plus a disabled controller keeps the car in place while the
                     // cutscene teleports it.
