@@ -164,7 +164,7 @@ public class GameLogic : MonoBehaviour
     {
             //Level 1
 
-            if ((GameManager.Instance.CurrentLevel == 1))
+            if (GameManager.Instance.CurrentLevel == 1)
             {
 
 
@@ -203,7 +203,7 @@ public class GameLogic : MonoBehaviour
             }
 
         //level 2
-        if ((GameManager.Instance.CurrentLevel == 2))
+        if (GameManager.Instance.CurrentLevel == 2)
         {
             coinAnim.SetActive(true);
             yield return new WaitForSeconds(3f);
@@ -228,7 +228,7 @@ public class GameLogic : MonoBehaviour
         }
 
         //level 3
-        if ((GameManager.Instance.CurrentLevel == 3))
+        if (GameManager.Instance.CurrentLevel == 3)
         {
             coinAnim.SetActive(true);
             yield return new WaitForSeconds(3f);
@@ -252,7 +252,7 @@ public class GameLogic : MonoBehaviour
         }
 
         //level 4
-        if ((GameManager.Instance.CurrentLevel == 4))
+        if (GameManager.Instance.CurrentLevel == 4)
         {
             coinAnim.SetActive(true);
             yield return new WaitForSeconds(3f);
@@ -279,7 +279,7 @@ public class GameLogic : MonoBehaviour
         }
 
         //level 5
-        if ((GameManager.Instance.CurrentLevel == 5))
+        if (GameManager.Instance.CurrentLevel == 5)
         {
             coinAnim.SetActive(true);
             yield return new WaitForSeconds(3f);
@@ -304,7 +304,7 @@ public class GameLogic : MonoBehaviour
         }
 
         //level 6
-        if ((GameManager.Instance.CurrentLevel == 6))
+        if (GameManager.Instance.CurrentLevel == 6)
         {
             coinAnim.SetActive(true);
             yield return new WaitForSeconds(3f);
@@ -341,7 +341,7 @@ public class GameLogic : MonoBehaviour
 
 
 
-        if ((GameManager.Instance.CurrentLevel == 1))
+        if (GameManager.Instance.CurrentLevel == 1)
         {
             coinAnim.SetActive(true);
             yield return new WaitForSeconds(3f);
@@ -386,7 +386,7 @@ public class GameLogic : MonoBehaviour
 
 
         //Level 4
-        if ((GameManager.Instance.CurrentLevel == 4))
+        if (GameManager.Instance.CurrentLevel == 4)
         {
             coinAnim.SetActive(true);
             yield return new WaitForSeconds(3f);
@@ -407,7 +407,7 @@ public class GameLogic : MonoBehaviour
 
         }
         //Level 5
-        if ((GameManager.Instance.CurrentLevel == 5))
+        if (GameManager.Instance.CurrentLevel == 5)
         {
             coinAnim.SetActive(true);
             yield return new WaitForSeconds(3f);
